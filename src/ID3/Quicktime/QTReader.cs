@@ -288,7 +288,7 @@ namespace ID3Lib.ID3.Quicktime
 
                 // Duration counts time-scale units. For example, 1200 units at a scale of 600
                 // gives 2 s, which is 2000 ms.
-                TotalTime_Milliseconds = TimeSpan.FromMilliseconds(QtMovie.Duration / timeScale * 1000);
+                TotalTime_Milliseconds = TimeSpan.FromMilliseconds(QtMovie.Duration / (double)timeScale * 1000);
                 HaveTag = true;
             }
             catch (Exception ex)
@@ -309,7 +309,7 @@ namespace ID3Lib.ID3.Quicktime
 
         public override void Save()
         {
-            QtMovie.Save(FileName, null);
+            QtMovie.Save(FilePath, null);
         }
 
         /// <summary>

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace ID3Lib.Tests
+{
+    public class ErrorCollectionTests
+    {
+        [Fact]
+        public void ErrorsAreAddedWalkedCountedListedAndCleared()
+        {
+            var errors = new ErrorCollection();
+            errors.Add(new ID3Error("bad frame", "TIT2"));
+            errors.Add(new ID3Error("bad header", null));
+
+            // A finished walk rewinds, so the second walk starts from the first error again.
+            for (var walk = 0; walk < 2; walk++)
+            {
+                var seen = new List<string>();
+                foreach (ID3Error error in errors)
+                {
+                    seen.Add(error.Message + "|" + error.FrameID);
+                }
+                Assert.Equal(new[] { "bad frame|TIT2", "bad header|" }, seen);
+            }
+            Assert.Equal(2, errors.Count);
+
+            var list = errors.List;
+            errors.Clear();
+            Assert.Equal(0, errors.Count);
+            Assert.Equal(2, list.Length);
+        }
+    }
+}
