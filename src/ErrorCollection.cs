@@ -23,6 +23,8 @@ namespace ID3Lib
 
         public IEnumerator GetEnumerator()
         {
+            // Each walk starts from the first item, even when the last one was left early.
+            Reset();
             return (IEnumerator)this;
         }
 

@@ -24,6 +24,18 @@ namespace ID3Lib.Tests
             }
             Assert.Equal(2, errors.Count);
 
+            // A walk left early by break must not make the next walk start mid-list.
+            foreach (ID3Error error in errors)
+            {
+                break;
+            }
+            var again = new List<ID3Error>();
+            foreach (ID3Error error in errors)
+            {
+                again.Add(error);
+            }
+            Assert.Equal(2, again.Count);
+
             var list = errors.List;
             errors.Clear();
             Assert.Equal(0, errors.Count);

@@ -195,7 +195,7 @@ namespace ID3Lib.ID3.Quicktime
         /// <summary>
         /// Uses frame.Form as the host and delegates to the Control overload.
         /// </summary>
-        public QTReader(IFrameBase frame, string filePath, bool loadData) : this (frame.Form, filePath, loadData)
+        public QTReader(IFrameBase frame, string filePath, bool loadData) : this ((frame ?? throw new ArgumentNullException("frame", "The argument 'frame' can not be null.")).Form, filePath, loadData)
         {
             if (frame == null) throw new ArgumentNullException("frame", "The argument 'frame' can not be null.");
         }
