@@ -25,7 +25,7 @@ namespace ID3Lib
         {
             // Each walk starts from the first item, even when the last one was left early.
             Reset();
-            return (IEnumerator)this;
+            return this;
         }
 
         public bool MoveNext()

@@ -12,7 +12,6 @@ namespace ID3Lib
         {
             this.FrameID = FrameID;
             _Message = Message;
-            return;
         }
 
         public string FrameID
@@ -31,7 +30,6 @@ namespace ID3Lib
                     return;
                 }
                 _FrameID = value;
-                return;
             }
         }
 
