@@ -348,18 +348,16 @@ namespace ID3Lib.ID3.Quicktime
                 var asm = Assembly.GetExecutingAssembly();
                 // The name must match the embedded resource's manifest name. A missing resource
                 // throws FileNotFoundException, which is caught and logged below.
-                var str = asm.GetManifestResourceStream("ID3Lib.Resources.AAC_Quicktime_Exportfile.plist");
+                var stream = asm.GetManifestResourceStream("ID3Lib.Resources.AAC_Quicktime_Exportfile.plist");
 
-                if (str == null)
+                if (stream == null)
                 {
                     throw new FileNotFoundException("ID3Lib.Resources.AAC_Quicktime_Exportfile.plist");
                 }
 
-                using (var sr = new StreamReader(str))
+                using (var sr = new StreamReader(stream))
                 {
-                    var cfostream = new CFObjectClass { XML = sr.ReadToEnd() };
-                    QTOLibrary.CFObject cfo = cfostream;
-                    exp.Settings = cfo;
+                    exp.Settings = new CFObjectClass { XML = sr.ReadToEnd() };
                 }
                 Trace.WriteLine(null, TraceLevel.Verbose, "AAC.plist file loaded <-");
                 exp.DestinationFileName = newFilePath;
