@@ -197,7 +197,6 @@ namespace ID3Lib.ID3.Quicktime
         /// </summary>
         public QTReader(IFrameBase frame, string filePath, bool loadData) : this ((frame ?? throw new ArgumentNullException("frame", "The argument 'frame' can not be null.")).Form, filePath, loadData)
         {
-            if (frame == null) throw new ArgumentNullException("frame", "The argument 'frame' can not be null.");
         }
 
         public QTReader(Control control, string filePath, bool loadData): base(filePath)
